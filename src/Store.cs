@@ -27,18 +27,30 @@ public class Store : MonoBehaviour {
     {
 
         buttonClick.Play();
+        if (Billing.Purchase("coins60000"))
+        {
+            PlayerPrefs.SetInt("CurrentCash", PlayerPrefs.GetInt("CurrentCash") + 60000);
+        }
     }
 
     public void onClick150000()
     {
 
         buttonClick.Play();
+        if (Billing.Purchase("coins150000"))
+        {
+            PlayerPrefs.SetInt("CurrentCash", PlayerPrefs.GetInt("CurrentCash") + 150000);
+        }
     }
 
     public void onClick350000()
     {
 
         buttonClick.Play();
+        if (Billing.Purchase("coins350000"))
+        {
+            PlayerPrefs.SetInt("CurrentCash", PlayerPrefs.GetInt("CurrentCash") + 350000);
+        }
     }
 
     /// <summary>

@@ -50,6 +50,9 @@ public class VehicleManagerLocal : MonoBehaviour {
 
         // Pedal starts released, engine off, gear forward.
         GameConstantLocal.raceDown = false;
+        GameConstantLocal.timesup = false;
+        GameConstantLocal.LevelCleared = false;
+        GameConstantLocal.isEnd = false;
         engineStart = false;
 
         if (GameConstantLocal.LevelId == 1)
@@ -79,6 +82,18 @@ public class VehicleManagerLocal : MonoBehaviour {
         eddyCam.GetComponent<EVP.VehicleCameraController>().target = gameObject.transform.GetChild(PlayerPrefs.GetInt("BusSelected"));
         
         
+    }
+
+    /// <summary>
+    /// Ends the level once, 2 s after it is cleared or its time is up; isEnd freezes the timer.
+    /// </summary>
+    void Update()
+    {
+        if (!GameConstantLocal.isEnd && (GameConstantLocal.LevelCleared || GameConstantLocal.timesup))
+        {
+            GameConstantLocal.isEnd = true;
+            StartCoroutine(GameConstantLocal.LevelCleared ? successful(2f) : failed(2f));
+        }
     }
 
     /// <summary>
