@@ -33,7 +33,11 @@ namespace Play
             // The level selection, which is not part of this project, would leave these set.
             GameConstantLocal.LevelId = level;
             if (args.Length > 2) GameConstantLocal.gameMode = args[2];
-            Scenes.Load(scene);
+            if (!Scenes.Load(scene))
+            {
+                Console.WriteLine("bus " + PlayerPrefs.GetInt("BusSelected") + " is locked: buy it or pick an owned one in VehicleSelection");
+                return 1;
+            }
             string line;
             while ((line = Console.ReadLine()) != null)
             {

@@ -16,12 +16,20 @@ namespace Play
         /// <summary>Unity's build settings, which the scripts' LoadScene calls rely on.</summary>
         public static readonly string[] buildOrder = { "MainMenu", "LevelSelection", "VehicleSelection", "GamePlay", "Game Over", "Store" };
 
-        /// <summary>Hands the build order and the builder to the engine and loads the scene.</summary>
-        public static void Load(string scene)
+        /// <summary>
+        /// Hands the build order and the builder to the engine and loads the scene. GamePlay and
+        /// Game Over drive the selected bus, so, as VehicleSelection's Select, they need it owned:
+        /// false when it is locked.
+        /// </summary>
+        public static bool Load(string scene)
         {
+            int bus = PlayerPrefs.GetInt("BusSelected");
+            if ((scene == "GamePlay" || scene == "Game Over") && bus != 0 && PlayerPrefs.GetInt("Bus" + bus) != 1)
+                return false;
             SceneManager.buildOrder = buildOrder;
             SceneManager.build = Build;
             Engine.Load(scene);
+            return true;
         }
 
         /// <summary>MainMenu and LevelSelection hold no script of this project: they load empty.</summary>

@@ -120,7 +120,7 @@ namespace UnityEngine
         }
     }
 
-    public enum Space { World, Self }
+    public enum Space { World }
 
     public class Behaviour : Component
     {
@@ -235,7 +235,7 @@ namespace UnityEngine
         public static float timeScale = 1;
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Moved }
 
     public struct Touch
     {

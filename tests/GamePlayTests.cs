@@ -11,6 +11,8 @@ public class GamePlayTests : GameTest
     {
         PlayerPrefs.SetInt("BusSelected", 2);
         GameConstantLocal.LevelId = 1;
+        Assert.False(Scenes.Load("GamePlay"));
+        PlayerPrefs.SetInt("Bus2", 1);
         Load("GamePlay");
         GameObject bus = Obj("Bus2");
         Assert.True(bus.activeSelf);

@@ -29,7 +29,7 @@ public abstract class GameTest
 
     protected static void Load(string scene)
     {
-        Scenes.Load(scene);
+        Xunit.Assert.True(Scenes.Load(scene));
     }
 
     protected void Do(params string[] commands)

@@ -10,6 +10,7 @@ public class ResultsTests : GameTest
         GameConstantLocal.timer = 12.7f;
         GameConstantLocal.passengersSatisfactionInt = 90;
         PlayerPrefs.SetInt("BusSelected", 2);
+        PlayerPrefs.SetInt("Bus2", 1);
         PlayerPrefs.SetInt("CurrentCash", 100);
         Load("Game Over");
         Assert.True(Obj("LevelCleared").activeSelf && Obj("Mission").activeSelf && Obj("Happy").activeSelf);
