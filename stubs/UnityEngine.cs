@@ -363,12 +363,10 @@ namespace UnityEngine
             Time.deltaTime = frameTime * Time.timeScale;
             time += Time.deltaTime;
             Wake();
-            foreach (MonoBehaviour b in behaviours.ToList())
-                if (b.started && b.enabled && b.gameObject.activeInHierarchy)
-                    Send(b, "FixedUpdate");
-            foreach (MonoBehaviour b in behaviours.ToList())
-                if (b.started && b.enabled && b.gameObject.activeInHierarchy)
-                    Send(b, "Update");
+            foreach (string message in new[] { "FixedUpdate", "Update" })
+                foreach (MonoBehaviour b in behaviours.ToList())
+                    if (b.started && b.enabled && b.gameObject.activeInHierarchy)
+                        Send(b, message);
             foreach (Routine r in routines.ToList())
                 if (r.frame < frameCount && time + 1e-4 >= r.resumeAt && routines.Remove(r))
                     Step(r);
