@@ -92,17 +92,22 @@ public class GamePlayTests : GameTest
     }
 
     [Fact]
-    public void PickUpFillsTheBarUnlessTheBusLeavesThenBoardsThePassengers()
+    public void PickUpFillsTheBarOnlyOnBothTriggersUnlessTheBusLeavesThenBoardsThePassengers()
     {
         Load("GamePlay");
         Transform level = Obj("Level3").transform;
         Transform passengers = level.GetChild(0).GetChild(0);
-        Do("enter", "enter", "wait 1", "exit");
+        Do("enter", "wait 1");
+        Assert.True(Obj("BusStopBar").activeSelf);
+        Assert.Equal(0, Fill(Obj("BusStopBar")));
+        Do("enter", "wait 1", "exit");
         float fill = Fill(Obj("BusStopBar"));
         Do("wait 1");
         Assert.InRange(Fill(Obj("BusStopBar")), 0.4f, fill);
 
-        Do("enter", "enter", "wait 12");
+        Do("enter", "enter", "wait 8");
+        Assert.True(Obj("Door").GetComponent<Animator>().bools["DoorOpen"] && Obj("PassengersViewCam").GetComponent<Camera>().enabled);
+        Do("wait 4");
         Assert.False(passengers.gameObject.activeSelf || level.GetChild(0).gameObject.activeSelf);
         Assert.True(passengers.GetChild(0).GetComponent<Animator>().bools["Walk"]);
         Assert.Same(Obj("PassengersPath").GetComponent<SWS.PathManager>(), passengers.GetChild(1).GetComponent<SWS.splineMove>().pathContainer);
@@ -201,7 +206,7 @@ public class GamePlayTests : GameTest
     }
 
     [Fact]
-    public void AdventureLevelsRecordAdventureProgress()
+    public void AdventureProgressAdvancesOnlyFromTheHighestUnlockedLevel()
     {
         GameConstantLocal.LevelId = 26;
         GameConstantLocal.gameMode = "AdventureMode";
@@ -212,6 +217,11 @@ public class GamePlayTests : GameTest
         Do("wait 3");
         Assert.Equal(2, PlayerPrefs.GetInt("AdventureLevel"));
         Assert.Equal(0, PlayerPrefs.GetInt("NormalLevel"));
+
+        Load("GamePlay");
+        GameConstantLocal.LevelCleared = true;
+        Do("wait 3");
+        Assert.Equal(2, PlayerPrefs.GetInt("AdventureLevel"));
     }
 
     [Fact]
