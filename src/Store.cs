@@ -27,29 +27,31 @@ public class Store : MonoBehaviour {
     {
 
         buttonClick.Play();
-        if (Billing.Purchase("coins60000"))
-        {
-            PlayerPrefs.SetInt("CurrentCash", PlayerPrefs.GetInt("CurrentCash") + 60000);
-        }
+        AddCoinsWhenPaid(60000);
     }
 
     public void onClick150000()
     {
 
         buttonClick.Play();
-        if (Billing.Purchase("coins150000"))
-        {
-            PlayerPrefs.SetInt("CurrentCash", PlayerPrefs.GetInt("CurrentCash") + 150000);
-        }
+        AddCoinsWhenPaid(150000);
     }
 
     public void onClick350000()
     {
 
         buttonClick.Play();
-        if (Billing.Purchase("coins350000"))
+        AddCoinsWhenPaid(350000);
+    }
+
+    /// <summary>
+    /// Asks billing for the coin pack and adds its coins only when it was paid.
+    /// </summary>
+    void AddCoinsWhenPaid(int coins)
+    {
+        if (Billing.Purchase("coins" + coins))
         {
-            PlayerPrefs.SetInt("CurrentCash", PlayerPrefs.GetInt("CurrentCash") + 350000);
+            PlayerPrefs.SetInt("CurrentCash", PlayerPrefs.GetInt("CurrentCash") + coins);
         }
     }
 
