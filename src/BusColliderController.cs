@@ -94,7 +94,8 @@ public class BusColliderController : MonoBehaviour {
 
             }
 
-            StartCoroutine(checkerWaiter(2f));
+            // Runs on GamePlay, so the StopAllCoroutines of a trigger exit can't leave checker false.
+            gamePlayScript.StartCoroutine(checkerWaiter(2f));
         }
 
       
@@ -105,8 +106,8 @@ public class BusColliderController : MonoBehaviour {
         if (col.CompareTag("PassengersPick"))
         {
             if (busEnter > 0) busEnter--;
-            // Leaving any stop trigger stops every coroutine on this object, including the fill
-            // loop and checkerWaiter; if checker was false at that moment it stays false.
+            // Leaving any stop trigger stops every coroutine on this object, which cancels the fill
+            // loop; checkerWaiter runs on GamePlay and goes on.
             StopAllCoroutines();
             Bus.GetComponent<Rigidbody>().isKinematic = false;
         }

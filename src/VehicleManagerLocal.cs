@@ -27,9 +27,11 @@ public class VehicleManagerLocal : MonoBehaviour {
 
     public GameObject turnLeftIndicatorLights;
     private bool turnLeftIndicatorLightsStatus;
+    private Coroutine turnLeftIndicatorBlink;
 
     public GameObject turnRightIndicatorLights;
     private bool turnRightIndicatorLightsStatus;
+    private Coroutine turnRightIndicatorBlink;
 
     public AudioSource indicator;
 
@@ -347,8 +349,10 @@ public class VehicleManagerLocal : MonoBehaviour {
             turnLeftIndicatorLights.SetActive(true);
             turnLeftIndicatorLightsStatus = true;
             
-            // First blink toggle after 1 s, then every 0.8 s.
-            StartCoroutine(TurnLeftIndicator(1f));
+            // First blink toggle after 1 s, then every 0.8 s; a chain still pending from an earlier
+            // press is stopped, so only one blinks.
+            if (turnLeftIndicatorBlink != null) StopCoroutine(turnLeftIndicatorBlink);
+            turnLeftIndicatorBlink = StartCoroutine(TurnLeftIndicator(1f));
 
         }
         else
@@ -371,7 +375,8 @@ public class VehicleManagerLocal : MonoBehaviour {
             turnRightIndicatorLights.SetActive(true);
             turnRightIndicatorLightsStatus = true;
            
-            StartCoroutine(TurnRightIndicator(1f));
+            if (turnRightIndicatorBlink != null) StopCoroutine(turnRightIndicatorBlink);
+            turnRightIndicatorBlink = StartCoroutine(TurnRightIndicator(1f));
 
         }
         else
@@ -387,21 +392,20 @@ public class VehicleManagerLocal : MonoBehaviour {
     {
         yield return new WaitForSeconds(w);
 
-        // The blink chain stops at its next tick once the status flag is cleared, so clearing the
-        // flag is enough to end it.
+        // The blink chain stops at its next tick once the status flag is cleared.
         if (turnLeftIndicatorLightsStatus)
         {
             indicator.Play();
             if (turnLeftIndicatorLights.gameObject.activeSelf)
             {
                 turnLeftIndicatorLights.SetActive(false);
-                StartCoroutine(TurnLeftIndicator(0.8f));
+                turnLeftIndicatorBlink = StartCoroutine(TurnLeftIndicator(0.8f));
 
             }
             else
             {
                 turnLeftIndicatorLights.SetActive(true);
-                StartCoroutine(TurnLeftIndicator(0.8f));
+                turnLeftIndicatorBlink = StartCoroutine(TurnLeftIndicator(0.8f));
 
             }
         }
@@ -418,13 +422,13 @@ public class VehicleManagerLocal : MonoBehaviour {
             if (turnRightIndicatorLights.activeSelf)
             {
                 turnRightIndicatorLights.SetActive(false);
-                StartCoroutine(TurnRightIndicator(0.8f));
+                turnRightIndicatorBlink = StartCoroutine(TurnRightIndicator(0.8f));
 
             }
             else
             {
                 turnRightIndicatorLights.SetActive(true);
-                StartCoroutine(TurnRightIndicator(0.8f));
+                turnRightIndicatorBlink = StartCoroutine(TurnRightIndicator(0.8f));
 
             }
         }

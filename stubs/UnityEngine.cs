@@ -131,9 +131,16 @@ namespace UnityEngine
     {
         internal bool awoken, started;
 
-        public void StartCoroutine(IEnumerator routine)
+        public Coroutine StartCoroutine(IEnumerator routine)
         {
-            Engine.Step(new Engine.Routine { owner = this, body = routine });
+            Engine.Routine r = new Engine.Routine { owner = this, body = routine };
+            Engine.Step(r);
+            return r;
+        }
+
+        public void StopCoroutine(Coroutine routine)
+        {
+            Engine.routines.Remove((Engine.Routine)routine);
         }
 
         public void StopAllCoroutines()
@@ -141,6 +148,8 @@ namespace UnityEngine
             Engine.routines.RemoveAll(r => r.owner == this);
         }
     }
+
+    public class Coroutine { }
 
     public class Collider : Component { }
 
@@ -329,7 +338,7 @@ namespace UnityEngine
     /// </summary>
     public static class Engine
     {
-        public class Routine
+        public class Routine : Coroutine
         {
             public MonoBehaviour owner;
             public IEnumerator body;

@@ -152,7 +152,7 @@ public class GamePlayTests : GameTest
     }
 
     [Fact]
-    public void ContactsCostSatisfactionOnceCheckingIsOnAtMostEveryTwoSeconds()
+    public void ContactsCostSatisfactionOnceCheckingIsOnAtMostEveryTwoSecondsEvenAfterLeavingAStop()
     {
         Load("GamePlay");
         GameConstantLocal.passengersSatisfactionInt = 7;
@@ -165,6 +165,9 @@ public class GamePlayTests : GameTest
         Assert.Equal(-3, GameConstantLocal.passengersSatisfactionInt);
         Do("wait 2", "bump");
         Assert.Equal(-3, GameConstantLocal.passengersSatisfactionInt);
+        GameConstantLocal.passengersSatisfactionInt = 10;
+        Do("wait 2", "enter", "exit", "wait 2", "bump");
+        Assert.Equal(0, GameConstantLocal.passengersSatisfactionInt);
     }
 
     [Fact]
