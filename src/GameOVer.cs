@@ -23,7 +23,7 @@ public class GameOVer : MonoBehaviour {
     private int missionConpleteInt;
     private int  coachBonusInt;
     private int timeBonusint;
-    private int passengerSatisfactionInt;
+    private int passengerSatisfactionBonusInt;
     private int totalInt;
     private float coachBonusFloat;
 
@@ -99,31 +99,31 @@ public class GameOVer : MonoBehaviour {
         // zero or below takes 40%. Level 3 at 90 satisfaction: +2880.
         if (GameConstantLocal.passengersSatisfactionInt > 80)
         {
-            passengerSatisfactionInt = (Mathf.FloorToInt((missionConpleteInt) * 0.4f));
+            passengerSatisfactionBonusInt = (Mathf.FloorToInt((missionConpleteInt) * 0.4f));
             faces.transform.GetChild(3).gameObject.SetActive(true);
-            passengerSatisfaction.text = passengerSatisfactionInt.ToString();
+            passengerSatisfaction.text = passengerSatisfactionBonusInt.ToString();
             passengerSatisfaction.color = Color.green;
         }
         else if (GameConstantLocal.passengersSatisfactionInt < 81 && GameConstantLocal.passengersSatisfactionInt >40)
         {
-            passengerSatisfactionInt = 0;
+            passengerSatisfactionBonusInt = 0;
             faces.transform.GetChild(2).gameObject.SetActive(true);
-            passengerSatisfaction.text = passengerSatisfactionInt.ToString();
+            passengerSatisfaction.text = passengerSatisfactionBonusInt.ToString();
             passengerSatisfaction.color = Color.white;
         }
         else if (GameConstantLocal.passengersSatisfactionInt < 41 && GameConstantLocal.passengersSatisfactionInt >0)
         {
-            passengerSatisfactionInt = -(Mathf.FloorToInt((missionConpleteInt) * 0.2f));
+            passengerSatisfactionBonusInt = -(Mathf.FloorToInt((missionConpleteInt) * 0.2f));
             faces.transform.GetChild(1).gameObject.SetActive(true);
-            passengerSatisfaction.text = passengerSatisfactionInt.ToString();
+            passengerSatisfaction.text = passengerSatisfactionBonusInt.ToString();
             passengerSatisfaction.color = Color.red;
         }
 
         else if (GameConstantLocal.passengersSatisfactionInt < 1)
         {
-            passengerSatisfactionInt = -(Mathf.FloorToInt((missionConpleteInt) * 0.4f));
+            passengerSatisfactionBonusInt = -(Mathf.FloorToInt((missionConpleteInt) * 0.4f));
             faces.transform.GetChild(0).gameObject.SetActive(true);
-            passengerSatisfaction.text = passengerSatisfactionInt.ToString();
+            passengerSatisfaction.text = passengerSatisfactionBonusInt.ToString();
             passengerSatisfaction.color = Color.red;
         }
 
@@ -133,7 +133,7 @@ public class GameOVer : MonoBehaviour {
         timeBonusint = Mathf.FloorToInt(GameConstantLocal.timer) * 10;
         timeBonus.text = timeBonusint.ToString();
         // Example for level 3, satisfaction 90, bus 2, 12.7 s: 7200 + 2880 + 3600 + 120 = 13800.
-        totalInt = missionConpleteInt + passengerSatisfactionInt + coachBonusInt + timeBonusint;
+        totalInt = missionConpleteInt + passengerSatisfactionBonusInt + coachBonusInt + timeBonusint;
         total.text = (totalInt).ToString();
         // Coins are saved on every call, so each run of Start on a cleared level pays once; a
         // second call would pay again.
