@@ -219,7 +219,6 @@ public class GameOVer : MonoBehaviour {
         // LevelId is static and survives the scene load, which is how gameplay learns which level
         // to build.
         GameConstantLocal.LevelId=GameConstantLocal.LevelId+1;
-        string reason = "From Game Over Level " + GameConstantLocal.LevelId;
 
         if (PlayerPrefs.GetInt("Ads") == 0)
         {
@@ -235,7 +234,6 @@ public class GameOVer : MonoBehaviour {
     public void OnClickRestart()
     {
         buttonClick.Play();
-        string pname = "From Game Over Level " + GameConstantLocal.LevelId;
 
         buttonClick.Play();
 
