@@ -93,13 +93,13 @@ public class GameOVer : MonoBehaviour {
     public void updateScores()
     {
         // Base reward grows 2100 per level: level 1 gives 3000, level 3 gives 7200.
-        missionConpleteInt = (3000 + ((GameConstantLocal.LevelId-1) * 2100));
+        missionConpleteInt = 3000 + (GameConstantLocal.LevelId-1) * 2100;
         missionColpletion.text = missionConpleteInt.ToString();
         // Satisfaction bands: above 80 adds 40% of base, 41 to 80 adds nothing, 1 to 40 takes 20%,
         // zero or below takes 40%. Level 3 at 90 satisfaction: +2880.
         if (GameConstantLocal.passengersSatisfactionInt > 80)
         {
-            passengerSatisfactionBonusInt = (Mathf.FloorToInt((missionConpleteInt) * 0.4f));
+            passengerSatisfactionBonusInt = Mathf.FloorToInt(missionConpleteInt * 0.4f);
             faces.transform.GetChild(3).gameObject.SetActive(true);
             passengerSatisfaction.text = passengerSatisfactionBonusInt.ToString();
             passengerSatisfaction.color = Color.green;
@@ -113,7 +113,7 @@ public class GameOVer : MonoBehaviour {
         }
         else if (GameConstantLocal.passengersSatisfactionInt < 41 && GameConstantLocal.passengersSatisfactionInt >0)
         {
-            passengerSatisfactionBonusInt = -(Mathf.FloorToInt((missionConpleteInt) * 0.2f));
+            passengerSatisfactionBonusInt = -Mathf.FloorToInt(missionConpleteInt * 0.2f);
             faces.transform.GetChild(1).gameObject.SetActive(true);
             passengerSatisfaction.text = passengerSatisfactionBonusInt.ToString();
             passengerSatisfaction.color = Color.red;
@@ -121,7 +121,7 @@ public class GameOVer : MonoBehaviour {
 
         else if (GameConstantLocal.passengersSatisfactionInt < 1)
         {
-            passengerSatisfactionBonusInt = -(Mathf.FloorToInt((missionConpleteInt) * 0.4f));
+            passengerSatisfactionBonusInt = -Mathf.FloorToInt(missionConpleteInt * 0.4f);
             faces.transform.GetChild(0).gameObject.SetActive(true);
             passengerSatisfaction.text = passengerSatisfactionBonusInt.ToString();
             passengerSatisfaction.color = Color.red;
@@ -134,7 +134,7 @@ public class GameOVer : MonoBehaviour {
         timeBonus.text = timeBonusint.ToString();
         // Example for level 3, satisfaction 90, bus 2, 12.7 s: 7200 + 2880 + 3600 + 120 = 13800.
         totalInt = missionConpleteInt + passengerSatisfactionBonusInt + coachBonusInt + timeBonusint;
-        total.text = (totalInt).ToString();
+        total.text = totalInt.ToString();
         // Coins are saved on every call, so each run of Start on a cleared level pays once; a
         // second call would pay again.
         PlayerPrefs.SetInt("CurrentCash", PlayerPrefs.GetInt("CurrentCash") + totalInt);
@@ -349,7 +349,7 @@ public class GameOVer : MonoBehaviour {
         if (completed)
         {
             // The reward is added straight to saved coins.
-            PlayerPrefs.SetInt("CurrentCash", (PlayerPrefs.GetInt("CurrentCash") + 6200));
+            PlayerPrefs.SetInt("CurrentCash", PlayerPrefs.GetInt("CurrentCash") + 6200);
 
             reward.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = "Congrats!";
             reward.transform.GetChild(0).GetChild(1).GetComponent<Text>().text = "You Have Successfully Earned 6200 Coins";
