@@ -64,9 +64,9 @@ public class VehicleSelection : MonoBehaviour
     public void gunPropertiesDisplay()
     {
 
-        ((busProperties.transform.GetChild(0)).transform.GetChild(0)).gameObject.GetComponent<Image>().fillAmount = speed;
-        ((busProperties.transform.GetChild(1)).transform.GetChild(0)).gameObject.GetComponent<Image>().fillAmount = braking;
-        ((busProperties.transform.GetChild(2)).transform.GetChild(0)).gameObject.GetComponent<Image>().fillAmount = acceleration;
+        busProperties.transform.GetChild(0).GetChild(0).GetComponent<Image>().fillAmount = speed;
+        busProperties.transform.GetChild(1).GetChild(0).GetComponent<Image>().fillAmount = braking;
+        busProperties.transform.GetChild(2).GetChild(0).GetComponent<Image>().fillAmount = acceleration;
 
     }
 
