@@ -34,8 +34,7 @@ public class TargetObjectives : MonoBehaviour
         // the other methods must not be called.
         if (currentLevel >= 0 && currentLevel < transform.childCount)
         {
-            GameObject levelChildren = null;
-            levelChildren = transform.GetChild(currentLevel).gameObject;
+            GameObject levelChildren = transform.GetChild(currentLevel).gameObject;
             levelChildren.SetActive(true);
             childrenCount = levelChildren.transform.childCount;
             children = new GameObject[childrenCount];
@@ -61,9 +60,9 @@ public class TargetObjectives : MonoBehaviour
 
         if (count < (children.Length - 1))
         {
-            children[count].gameObject.SetActive(false);
+            children[count].SetActive(false);
             count++;
-            children[count].gameObject.SetActive(true);
+            children[count].SetActive(true);
         }
         else
         {
@@ -75,8 +74,7 @@ public class TargetObjectives : MonoBehaviour
     public Transform Objective()
     {
 
-        GameObject obj = children[count].gameObject;
-        return obj.transform;
+        return children[count].transform;
     }
     
     /// <summary>
