@@ -38,7 +38,6 @@ public class BusColliderController : MonoBehaviour {
         busStopBar = gamePlayScript.busStopBar;
         busStopBar.SetActive(false);
         gasFillingBar.SetActive(false);
-        screenFader = gamePlayScript.screenFader;
         targetObjectiveScript = gamePlayScript.targetObjectiveScript;
 
         checker = true;
